@@ -172,11 +172,11 @@ namespace plugin_weatherforecast
             if (_data != null)
             {
                 XmlReader _xml = XmlReader.Create(new MemoryStream(_data));
-                // Moves to the root "project" element so that GetAttribute reads its attributes
-                // and not those of the XML declaration.
-                _xml.MoveToContent();
                 try
                 {
+                    // Moves to the root "project" element so that GetAttribute reads its attributes
+                    // and not those of the XML declaration.
+                    _xml.MoveToContent();
                     // int.Parse throws on a missing or non-numeric attribute, so the error is
                     // logged and both Interval and Unit keep their previous values; Unit is not
                     // read when Interval fails.
